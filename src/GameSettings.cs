@@ -11,5 +11,10 @@ namespace Assets.Scripts
         public const int TimeCheckDeltaHours = 12;
 
         public static DateTime ReleaseDate = new DateTime(2016, 11, 1);
+
+        /// <summary>
+        /// Tells the current time in the Date header of its answer.
+        /// </summary>
+        public static string TimeServer = "http://localhost:8080/";
     }
 }

@@ -185,6 +185,7 @@ namespace Assets.Scripts.Interface
       {
         // Restarts the two-hour cooldown, which also switches TapHero's meditation bonus on.
         Profile.Instance.AdTime = DateTime.UtcNow;
+        Profile.Instance.Ads++;
         UpdateAdTimer();
 
         const string eventName = "AdWatch";

@@ -40,6 +40,7 @@ namespace Assets.Scripts.Logic
     {
       GamePanel.GetComponent<UIPanel>().alpha = 0;
       TweenAlpha.Begin(GamePanel, 1f, 1f);
+      Battle.Instance.Initialize();
     }
 
     public void Update()
@@ -134,7 +135,10 @@ namespace Assets.Scripts.Logic
       // Stored network time more than 12 hours ahead of the device means the clock was set back.
       if (DateTime.UtcNow.AddHours(12) < Profile.Instance.NetworkTime.DateTime)
         throw new TimeCheckException(101);
-      
+
+      // A device clock behind the last save means the clock was set back.
+      if (DateTime.UtcNow < Profile.Instance.TickTime.DateTime)
+        throw new TimeCheckException(102);
 
       // The check in the callback runs later, so its exception reaches StopGame through HandleLog,
       // not through the caller.

@@ -123,7 +123,7 @@ namespace Assets.Scripts.Logic
       var position = gameButton.transform.position + new Vector3(CRandom.GetRandom(-25, 25), CRandom.GetRandom(-15, 15)) / 100;
       Damage.Fire(position, damage, critical);
 
-      if (Battle.Enemy.Params.AttackType == AttackType.Strike)
+      if (Battle.Enemy.Params.AttackType == AttackType.Melee)
       {
         Pow.Fire(position, critical);
       }

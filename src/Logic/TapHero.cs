@@ -1,4 +1,6 @@
 using Assets.Scripts.Buttons;
+using System;
+using System.Collections;
 using System.Globalization;
 
 using Assets.Scripts.Accessory;
@@ -23,6 +25,21 @@ namespace Assets.Scripts.Logic
     public UILabel Defense;
 
     private HeroParams _heroParams;
+
+    public void Start()
+    {
+      StartCoroutine(UpdateLoop(1));
+    }
+
+    /// <summary>
+    /// A tap on the hero earns Training energy and counts one tap.
+    /// </summary>
+    public void Tap()
+    {
+      Profile.Instance.Energy += Player.GetParams().Training;
+      Profile.Instance.Taps++;
+      Powers.Instance.UpdateState();
+    }
 
     public void UpdateState()
     {
@@ -72,6 +89,21 @@ namespace Assets.Scripts.Logic
       }
 
       _heroParams = heroParams;
+    }
+
+    /// <summary>
+    /// Each second the hero earns Meditation energy, twice that while the ad bonus runs, and
+    /// regains Regeneration health up to HpMax.
+    /// </summary>
+    private IEnumerator UpdateLoop(float delay)
+    {
+      yield return new WaitForSeconds(delay);
+      var heroParams = Player.GetParams();
+      Profile.Instance.Energy += Service.Instance.AdTimeLeft.TotalSeconds > 0 ? 2 * heroParams.Meditation : heroParams.Meditation;
+      Profile.Instance.Hp = Math.Min(Profile.Instance.Hp.Long + heroParams.Regeneration, heroParams.HpMax);
+      Powers.Instance.UpdateState();
+
+      StartCoroutine(UpdateLoop(delay));
     }
 
     private void UpdateMeditation()

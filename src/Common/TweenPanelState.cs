@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Common
+{
+    public enum TweenPanelState
+    {
+        Closed,
+        Opening,
+        Opened,
+        Closing
+    }
+}

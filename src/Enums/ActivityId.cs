@@ -1,0 +1,57 @@
+namespace Assets.Scripts.Enums
+{
+    /// <summary>
+    /// The activities in ActivityList's order.
+    /// </summary>
+    public enum ActivityId
+    {
+        Agility,
+        SuperLaziness,
+        ChangingFace,
+        BrassKnuckles,
+        SpeedReading,
+        StoneHead,
+        OneSecondSapper,
+        UnarmedCombat,
+        RadarSense,
+        InsanelyRich,
+        Concentration,
+        InfraredVision,
+        SuperHearing,
+        SharpTeeth,
+        TurtleShell,
+        FishEye,
+        SuperSmell,
+        SuperSight,
+        BigFoot,
+        Rejuvenation,
+        SteelArmsMastery,
+        SuperMemory,
+        ChangingSex,
+        PowerSuit,
+        SpyMastery,
+        Psionic,
+        Camouflage,
+        NightVision,
+        Stamina,
+        Hacking,
+        IronFists,
+        Spurs,
+        Gadgets,
+        Chameleon,
+        ForceShield,
+        Feral,
+        GravityControl,
+        PoisonousGases,
+        SiphonAbilities,
+        FirearmExpert,
+        Spiderweb,
+        Spikes,
+        Elasticity,
+        WindControl,
+        Freeze,
+        TimeControl,
+        FireBody,
+        Teleportation
+    }
+}

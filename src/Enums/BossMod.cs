@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Enums
+{
+    public enum BossMod
+    {
+        Fast,
+        Fat,
+        Power,
+        Armored,
+        Danger
+    }
+}

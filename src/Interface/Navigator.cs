@@ -1,0 +1,10 @@
+using Assets.Scripts.Common;
+using UnityEngine;
+
+namespace Assets.Scripts.Interface
+{
+    public class Navigator : MonoBehaviour
+    {
+        public TweenPanel Panel;
+    }
+}
