@@ -22,10 +22,10 @@ namespace Example
         /// <summary>
         /// Builds the scene, then Awake, then the first frame.
         /// </summary>
-        public Game()
+        public Game(string releaseDate = "2016-11-01")
         {
             Host.Reset();
-            Build();
+            Build(releaseDate);
             Host.Load();
             Host.Frame();
         }
@@ -107,9 +107,9 @@ namespace Example
             return Host.Objects().Where(i => i.Key == path || i.Key.EndsWith("/" + path)).Select(i => i.Value).LastOrDefault();
         }
 
-        private static void Build()
+        private static void Build(string releaseDate)
         {
-            Add<ReleaseManager>(null, "ReleaseManager").ReleaseDate = "2016-11-01";
+            Add<ReleaseManager>(null, "ReleaseManager").ReleaseDate = releaseDate;
             var appMetrica = Add<AppMetrica>(null, "AppMetrica");
             appMetrica.gameObject.AddComponent<AppMetricaSwitch>().APIKeyGooglePlay = "google-play-key";
             Add<Camera>(null, "Camera");

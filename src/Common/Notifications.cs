@@ -12,10 +12,10 @@ namespace Assets.Scripts.Common
         public static void Schudule()
         {
             NotificationManager.CancelAll();
-            var timeLeft = Service.Instance.AdTimeLeft;
-            if (timeLeft.TotalSeconds > 0)
+            // A game stopped at its start never woke the service screen: no reminder then.
+            if (Service.Instance != null && Service.Instance.AdTimeLeft.TotalSeconds > 0)
             {
-                NotificationManager.Send(timeLeft, Localization.Get("%Notifications.Title%"), Localization.Get("%Notifications.AdReady%"));
+                NotificationManager.Send(Service.Instance.AdTimeLeft, Localization.Get("%Notifications.Title%"), Localization.Get("%Notifications.AdReady%"));
             }
         }
     }
