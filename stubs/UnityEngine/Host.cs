@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float Step = 0.05f;
+        public const float Step = 1 / 32f;
         internal static readonly List<GameObject> Roots = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> Doomed = new List<KeyValuePair<Object, float>>();
         private static bool _loaded;
