@@ -2,8 +2,10 @@
 // (no art), started in Unity's order and driven by commands.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Assets.Scripts;
 using Assets.Scripts.Accessory;
 using Assets.Scripts.Buttons;
@@ -18,6 +20,11 @@ namespace Example
     public class Game
     {
         private readonly Dictionary<UILabel, string> _shown = new Dictionary<UILabel, string>();
+
+        /// <summary>
+        /// When set, wait takes as long as it says, so that the device's clock keeps pace.
+        /// </summary>
+        public bool RealTime { get; set; }
 
         /// <summary>
         /// Builds the scene, then Awake, then the first frame.
@@ -55,9 +62,11 @@ namespace Example
                     Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                     break;
                 case "wait":
+                    var clock = Stopwatch.StartNew();
                     for (var i = 0; i < Math.Round(double.Parse(words[1], CultureInfo.InvariantCulture) / Host.Step); i++)
                     {
                         Host.Frame();
+                        Thread.Sleep(RealTime ? Math.Max(0, (int)((i + 1) * Host.Step * 1000 - clock.ElapsedMilliseconds)) : 0);
                     }
                     break;
                 case "pause":

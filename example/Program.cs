@@ -9,7 +9,7 @@ namespace Example
     {
         public static void Main()
         {
-            var game = new Game();
+            var game = new Game { RealTime = true };
             game.Print();
             string line;
             while (!Host.Quitted && (line = Console.ReadLine()) != null)

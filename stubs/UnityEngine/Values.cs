@@ -29,11 +29,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero
-        {
-            get { return new Vector3(0, 0); }
-        }
-
         public static Vector3 one
         {
             get { return new Vector3(1, 1, 1); }
