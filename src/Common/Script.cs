@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Assets.Scripts.Common
 {
     /// <summary>
-    /// Base of the game's behaviours. Id is unique per instance and keys its scheduled tasks.
+    /// Base of the game's behaviours. Id is unique per instance and keys its scheduled tasks; ids
+    /// start above the fixed ones that callers use, such as Enemy.Say's 888.
     /// </summary>
     public class Script : MonoBehaviour
     {

@@ -61,7 +61,7 @@ namespace UnityEngine
                     behaviour.Coroutines.Remove(coroutine);
                     if (IsRunning(behaviour))
                     {
-                        Run(behaviour, () => behaviour.Resume(coroutine.Key));
+                        Run(() => behaviour.Resume(coroutine.Key));
                     }
                 }
             }
@@ -78,7 +78,7 @@ namespace UnityEngine
         public static void Click(GameObject target)
         {
             Input.mousePosition = target.transform.position;
-            Run(null, () => target.SendMessage("OnClick"));
+            Run(() => target.SendMessage("OnClick"));
         }
 
         /// <summary>
@@ -203,10 +203,10 @@ namespace UnityEngine
 
         private static void Run(MonoBehaviour behaviour, string message, object value = null)
         {
-            Run(behaviour, () => behaviour.Call(message, value));
+            Run(() => behaviour.Call(message, value));
         }
 
-        private static void Run(MonoBehaviour behaviour, Action action)
+        private static void Run(Action action)
         {
             try
             {
