@@ -46,7 +46,12 @@ namespace Example
             switch (words.Length == 0 ? "" : words[0])
             {
                 case "tap":
-                    for (var i = 0; i < (words.Length > 2 ? int.Parse(words[2]) : 1) && !Host.Quitted; i++)
+                    var count = 1;
+                    if (words.Length < 2 || words.Length > 2 && !int.TryParse(words[2], out count))
+                    {
+                        goto default;
+                    }
+                    for (var i = 0; i < count && !Host.Quitted; i++)
                     {
                         var target = Find(words[1]);
                         if (target == null)
@@ -59,11 +64,21 @@ namespace Example
                     }
                     break;
                 case "key":
-                    Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                    KeyCode key;
+                    if (words.Length < 2 || !Enum.TryParse(words[1], out key))
+                    {
+                        goto default;
+                    }
+                    Host.Press(key);
                     break;
                 case "wait":
+                    double seconds;
+                    if (words.Length < 2 || !double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        goto default;
+                    }
                     var clock = Stopwatch.StartNew();
-                    for (var i = 0; i < Math.Round(double.Parse(words[1], CultureInfo.InvariantCulture) / Host.Step); i++)
+                    for (var i = 0; i < Math.Round(seconds / Host.Step); i++)
                     {
                         Host.Frame();
                         Thread.Sleep(RealTime ? Math.Max(0, (int)((i + 1) * Host.Step * 1000 - clock.ElapsedMilliseconds)) : 0);
@@ -152,7 +167,7 @@ namespace Example
             battle.Hero.LevelShine = Idle<TweenAlpha>(battle.Hero.Level.gameObject);
             battle.Hero.DamageEffects = new UITweener[] { Idle<TweenAlpha>(Child(battle.Hero.gameObject, "Blood")), Idle<TweenAlpha>(Child(battle.Hero.gameObject, "Flash")) };
             battle.Hero.Cross = Cross(battle.Hero.gameObject);
-            Add<GameButton>(battle.Hero.gameObject, "HeroFigure");
+            Add<GameButton>(battle.Hero.gameObject, "HeroFigure").Enabled = false;
             battle.Navigator = Add<Navigator>(battle.gameObject, "Navigator");
             battle.Navigator.Panel = Add<TweenPanel>(battle.Navigator.gameObject, "Tabs");
             battle.EnemyList = Add<EnemyList>(battle.gameObject, "EnemyList");

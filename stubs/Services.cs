@@ -107,6 +107,7 @@ public class AppMetrica : MonoBehaviour
     public void Awake()
     {
         _instance = this;
+        Console.WriteLine("analytics: activated with key " + APIKey);
     }
 
     public void ReportEvent(string message)

@@ -11,6 +11,7 @@ namespace Tests
         {
             var game = new Game();
 
+            Assert.Contains("analytics: activated with key google-play-key", Output);
             Assert.Equal("$0", game.Text("TapHero/Energy"));
             Assert.Equal("5", game.Text("TapHero/Training"));
             Assert.Equal("$50", game.Text("Agility/Price"));
