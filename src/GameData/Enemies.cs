@@ -29,7 +29,7 @@ namespace Assets.Scripts.GameData
             LoadFromResources();
 
             var variants = new [] {"A", "B", "C"};
-            _names = Resources.Load<TextAsset>("BossNames").text.Split(new[] { Environment.NewLine }, StringSplitOptions.None).ToList();
+            _names = Resources.Load<TextAsset>("BossNames").text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
 
             // Fixed seed keeps generated bosses identical on every launch; it also resets Unity's
             // global random state for other callers.

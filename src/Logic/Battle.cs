@@ -58,9 +58,9 @@ namespace Assets.Scripts.Logic
       int attack = Hero.Params.Power;
       bool critical = false;
 
-      // A critical needs raw power above the enemy's defense. Example: power 50, Critical 3 gives
-      // 50 * 230 / 100 = 115.
-      if (attack > Enemy.Params.Defense && CRandom.Chance(Hero.Params.CriticalChance))
+      // A critical needs the fight under way and raw power above the enemy's defense. Example:
+      // power 50, Critical 3 gives 50 * 230 / 100 = 115.
+      if (Step == 2 && attack > Enemy.Params.Defense && CRandom.Chance(Hero.Params.CriticalChance))
       {
         attack = (int)(attack * (200 + 10 * Hero.Params.Critical) / 100f);
         critical = true;

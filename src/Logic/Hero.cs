@@ -60,7 +60,7 @@ namespace Assets.Scripts.Logic
     public void UpdateState()
     {
       Energy.SetText(Profile.Instance.Energy.Long.ToString("C0", new CultureInfo("en-US")));
-      HpProgress.width = 32 + (int)(168 * Profile.Instance.Hp.Int / Player.GetParams().HpMax);
+      HpProgress.width = 32 + (int)(168 * Profile.Instance.Hp.Long / Player.GetParams().HpMax);
     }
 
     public void Setup(HeroParams heroParams, int heroLevel)
