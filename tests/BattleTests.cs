@@ -98,6 +98,11 @@ namespace Tests
             Assert.Equal(-220, game.Find("EnemyPreview[3]").transform.localPosition.x);
             Assert.Equal(-500, game.Find("EnemyPreview[2]").transform.localPosition.x);
             Assert.Equal(220, game.Find("EnemyPreview[7]").transform.localPosition.x);
+
+            // The names file ends with a newline, which names no boss.
+            Profile.Instance.Progress = 10;
+            EnemyList.Instance.Initialize(10);
+            Assert.Equal("Doctor Gloom", game.Text("EnemyButton/Name"));
         }
     }
 }

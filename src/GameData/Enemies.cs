@@ -29,7 +29,7 @@ namespace Assets.Scripts.GameData
             LoadFromResources();
 
             var variants = new [] {"A", "B", "C"};
-            _names = Resources.Load<TextAsset>("BossNames").text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
+            _names = Resources.Load<TextAsset>("BossNames").text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
             // Fixed seed keeps generated bosses identical on every launch; it also resets Unity's
             // global random state for other callers.
@@ -83,8 +83,8 @@ namespace Assets.Scripts.GameData
 
         private static void LoadFromResources()
         {
-            // One JSON object per line; a trailing empty line would also be passed to the parser.
-            var fileNames = new List<EnemyParams>(Resources.Load<TextAsset>("EnemyParams").text.Split('\n').Select(JsonUtility.FromJson<EnemyParams>));
+            // One JSON object per line; empty lines, such as the file's final newline, are skipped.
+            var fileNames = new List<EnemyParams>(Resources.Load<TextAsset>("EnemyParams").text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(JsonUtility.FromJson<EnemyParams>));
             foreach (var enemy in fileNames)
             {
                 enemy.AttackType = Firearms.Contains(enemy.Body) ? AttackType.Firearm : AttackType.Melee;
