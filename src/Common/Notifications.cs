@@ -9,7 +9,7 @@ namespace Assets.Scripts.Common
         /// One reminder, replacing any other, for when the rewarded ad is ready again, if its
         /// cooldown runs.
         /// </summary>
-        public static void Schudule()
+        public static void Schedule()
         {
             NotificationManager.CancelAll();
             // A game stopped at its start never woke the service screen: no reminder then.

@@ -24,7 +24,7 @@ namespace Assets.Scripts.GameData
         /// <summary>
         /// Must run after the player level is known, since it sets how many bosses are generated.
         /// </summary>
-        public static void Initialie()
+        public static void Initialize()
         {
             LoadFromResources();
 

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Logic
           EnemyList.Lock();
           Enemy.Say("StartBattle", 4);
 
-          SetCoundown(Countdown[0], "Countdown");
+          SetCountdown(Countdown[0], "Countdown");
 
           // One panel per second: at second i panel i-1 slides out and panel i slides in. The last
           // panel plays "Fight".
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Logic
             TaskScheduler.CreateTask(() =>
                                           {
                                             Countdown[j - 1].Hide(TweenDirection.Left);
-                                            SetCoundown(Countdown[j], j < Countdown.Length - 1 ? "Countdown" : "Fight");
+                                            SetCountdown(Countdown[j], j < Countdown.Length - 1 ? "Countdown" : "Fight");
                                           }, Id, i);
           }
 
@@ -122,7 +122,7 @@ namespace Assets.Scripts.Logic
                                     {
                                       Countdown.Last().Hide(TweenDirection.Left);
                                       Enemy.EnemyButton.Cross.Draw();
-                                      SetCoundown(Victory, "Victory");
+                                      SetCountdown(Victory, "Victory");
                                     }, Id, 1f);
 
       TaskScheduler.CreateTask(() =>
@@ -160,7 +160,7 @@ namespace Assets.Scripts.Logic
                                     {
                                       Countdown.Last().Hide(TweenDirection.Left);
                                       Hero.Cross.Draw();
-                                      SetCoundown(Defeat, "Defeat");
+                                      SetCountdown(Defeat, "Defeat");
                                     }, Id, 1f);
 
       TaskScheduler.CreateTask(() =>
@@ -176,7 +176,7 @@ namespace Assets.Scripts.Logic
       GameEvents.Report("HeroDefeated", new Hashtable { { "Index", EnemyList.Index } });
     }
 
-    private void SetCoundown(TweenPanel panel, string sound)
+    private void SetCountdown(TweenPanel panel, string sound)
     {
       panel.Show(TweenDirection.Right);
       // The sound plays at three quarters of the panel's timeout, so it lines up with the slide.

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Logic
       Load();
 
       ActivityList.Initialize();
-      Enemies.Initialie();
+      Enemies.Initialize();
 
       NotificationManager.CancelAll();
     }
@@ -69,7 +69,7 @@ namespace Assets.Scripts.Logic
         Save();
         // Saved and notifications scheduled on both pause and quit, since a paused app may never
         // receive quit.
-        Notifications.Schudule();
+        Notifications.Schedule();
       }
       else
       {
@@ -80,7 +80,7 @@ namespace Assets.Scripts.Logic
     public void OnApplicationQuit()
     {
       Save();
-      Notifications.Schudule();
+      Notifications.Schedule();
     }
 
     public void StopGame()
