@@ -31,15 +31,15 @@ namespace Assets.Scripts.Accessory
         /// </summary>
         private void SetAdButton(IList<AdParams> ads)
         {
-            var l = new List<AdParams>();
+            var weighted = new List<AdParams>();
             foreach (var ad in ads)
             {
                 for (var i = 0; i < ad.Frequency; i++)
                 {
-                    l.Add(ad);
+                    weighted.Add(ad);
                 }
             }
-            var chosen = l[CRandom.GetRandom(l.Count)];
+            var chosen = weighted[CRandom.GetRandom(weighted.Count)];
             AdButton.Listener = this;
             AdButton.Method = "OpenLink";
             AdButton.Params = chosen.Link;

@@ -31,19 +31,19 @@ namespace Assets.Scripts.Accessory
         /// </summary>
         public static void Fire(Vector3 position, long damage, bool critical)
         {
-            var pow = Instances.FirstOrDefault(i => !i._fired);
-            if (pow == null)
+            var number = Instances.FirstOrDefault(i => !i._fired);
+            if (number == null)
             {
-                pow = Instantiate(Instances[0]);
-                pow.name = Instances[0].name;
-                pow.transform.parent = Instances[0].transform.parent;
-                pow.Play(position);
+                number = Instantiate(Instances[0]);
+                number.name = Instances[0].name;
+                number.transform.parent = Instances[0].transform.parent;
+                number.Play(position);
             }
             else
             {
-                pow.Play(position);
+                number.Play(position);
             }
-            var label = pow.GetComponentInChildren<UILabel>();
+            var label = number.GetComponentInChildren<UILabel>();
             // A critical hit appends "!": 120 critical shows "-120!" at font size 40.
             label.SetText("-{0}{1}", damage, critical ? "!" : null);
             label.fontSize = critical ? 40 : 32;

@@ -25,20 +25,20 @@ namespace Assets.Scripts.Accessory
 
         public static void Fire(Vector3 position)
         {
-            var pow = Instances.FirstOrDefault(i => !i._fired);
-            if (pow == null)
+            var shot = Instances.FirstOrDefault(i => !i._fired);
+            if (shot == null)
             {
-                pow = Instantiate(Instances[0]);
-                pow.name = Instances[0].name;
-                pow.transform.parent = Instances[0].transform.parent;
+                shot = Instantiate(Instances[0]);
+                shot.name = Instances[0].name;
+                shot.transform.parent = Instances[0].transform.parent;
                 // Setting parent keeps the world scale, which can alter localScale, so scale is
                 // reset to one.
-                pow.transform.localScale = Vector3.one;
-                pow.Play(position);
+                shot.transform.localScale = Vector3.one;
+                shot.Play(position);
             }
             else
             {
-                pow.Play(position);
+                shot.Play(position);
             }
             AudioPlayer.PlayEffect("Shot");
         }

@@ -98,12 +98,11 @@ namespace Assets.Scripts.Buttons
             Icon.flip = left ? UIBasicSprite.Flip.Nothing : UIBasicSprite.Flip.Horizontally;
         }
 
-        public void RefreshState(long playerLevel, long power)
+        public void RefreshState(long playerLevel, long energy)
         {
             var activityParams = ActivityList.GetActivityParams(ActivityId, Profile.Instance.Activities[ActivityId].Int);
-            // Callers pass energy as power. The card is redrawn only when the computed state
-            // differs from the stored one.
-            var state = GetState(playerLevel, power, activityParams.Level.Long);
+            // The card is redrawn only when the computed state differs from the stored one.
+            var state = GetState(playerLevel, energy, activityParams.Level.Long);
             if (state == _state) return;
             Refresh(activityParams, state);
         }
@@ -193,7 +192,7 @@ namespace Assets.Scripts.Buttons
 
             // Snapshot of all stat texts before the update, compared below to detect changed
             // values.
-            var previews = Training.text + Meditation.text + Vitality.text + Power.text + Defense.text + Regeneration.text + Critical.text;
+            var previousTexts = Training.text + Meditation.text + Vitality.text + Power.text + Defense.text + Regeneration.text + Critical.text;
             if (state == State.Locked)
             {
                 // A locked card hides every stat value as "?".
@@ -233,7 +232,7 @@ namespace Assets.Scripts.Buttons
 
             // _state still holds the previous state here. Only a card that was Ready and whose
             // stat texts changed bounces its rows and plays Special.
-            if (_state == State.Ready && previews != Training.text + Meditation.text + Vitality.text + Power.text + Defense.text + Regeneration.text + Critical.text)
+            if (_state == State.Ready && previousTexts != Training.text + Meditation.text + Vitality.text + Power.text + Defense.text + Regeneration.text + Critical.text)
             {
                 PositionSpring.Begin(Training);
                 PositionSpring.Begin(Meditation);

@@ -34,10 +34,10 @@ namespace Assets.Scripts.GameData
             // Fixed seed keeps generated bosses identical on every launch; it also resets Unity's
             // global random state for other callers.
             UnityEngine.Random.InitState(999);
-            var list_count = List.Count;
+            var loadedCount = List.Count;
             // Generates Player.GetLevel() + 99 bosses, with levels continuing right after the
             // loaded ones.
-            for (var index = 1 + list_count; index < Player.GetLevel() + 100 + list_count; index++)
+            for (var index = 1 + loadedCount; index < Player.GetLevel() + 100 + loadedCount; index++)
             {
                 // Integer Range excludes the upper bound, so heads are 1 to 5, matching the five
                 // entries in Heads and Bodies.
@@ -84,12 +84,12 @@ namespace Assets.Scripts.GameData
         private static void LoadFromResources()
         {
             // One JSON object per line; empty lines, such as the file's final newline, are skipped.
-            var fileNames = new List<EnemyParams>(Resources.Load<TextAsset>("EnemyParams").text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(JsonUtility.FromJson<EnemyParams>));
-            foreach (var enemy in fileNames)
+            var loaded = new List<EnemyParams>(Resources.Load<TextAsset>("EnemyParams").text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(JsonUtility.FromJson<EnemyParams>));
+            foreach (var enemy in loaded)
             {
                 enemy.AttackType = Firearms.Contains(enemy.Body) ? AttackType.Firearm : AttackType.Melee;
             }
-            List.AddRange(fileNames);
+            List.AddRange(loaded);
         }
 
         /// <summary>

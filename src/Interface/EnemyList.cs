@@ -34,7 +34,7 @@ namespace Assets.Scripts.Interface
 
         public void Initialize(int selected)
         {
-            var value = Profile.Instance.Progress.Int;
+            var progress = Profile.Instance.Progress.Int;
 
             Node.Clear();
             _enemies = GetEnemyList();
@@ -43,10 +43,10 @@ namespace Assets.Scripts.Interface
             for (var i = 0; i < _enemies.Count; i++)
             {
                 var button = PrefabsHelper.Instantiate("EnemyPreview", Node).GetComponent<EnemyPreview>();
-                button.Initialize(_enemies[i], i, value);
+                button.Initialize(_enemies[i], i, progress);
                 button.transform.localPosition = GetPosition(i, selected);
-                // Only bosses up to the current progress value can be picked.
-                button.Enabled = i <= value;
+                // Only bosses up to the current progress can be picked.
+                button.Enabled = i <= progress;
                 _buttons.Add(button);
             }
 
@@ -106,9 +106,9 @@ namespace Assets.Scripts.Interface
         {
             var list = new List<EnemyParams>();
             // Shows three bosses past current progress, but never fewer than five entries.
-            var val = Profile.Instance.Progress.Int + 3;
-            if (val < 5) val = 5;
-            for (var i = 0; i < val; i++)
+            var count = Profile.Instance.Progress.Int + 3;
+            if (count < 5) count = 5;
+            for (var i = 0; i < count; i++)
             {
                 list.Add(GameData.Enemies.GetEnemyParams(i));
             }

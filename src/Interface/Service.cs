@@ -56,7 +56,7 @@ namespace Assets.Scripts.Interface
       {
         var options = new ShowOptions
         {
-          resultCallback = resultCallback => UnityAdsCompleted(resultCallback, "rewardedVideo")
+          resultCallback = result => UnityAdsCompleted(result, "rewardedVideo")
         };
 
         Advertisement.Show("rewardedVideo", options);
