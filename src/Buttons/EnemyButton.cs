@@ -36,7 +36,6 @@ namespace Assets.Scripts.Buttons
             Name.SetText(enemyParams.Name);
             Level.SetText(enemyParams.Level);
             HpProgress.fillAmount = 1;
-            Level.SetText(enemyParams.Level);
             Vitality.SetText(enemyParams.Vitality);
             Power.SetText(enemyParams.Power);
             Defense.SetText(enemyParams.Defense);
@@ -80,8 +79,7 @@ namespace Assets.Scripts.Buttons
 
         private static Texture LoadTexture(string name)
         {
-            var texture = Resources.Load<Texture>("Images/Enemy/" + name);
-            return texture;
+            return Resources.Load<Texture>("Images/Enemy/" + name);
         }
     }
 }

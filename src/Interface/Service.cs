@@ -188,9 +188,7 @@ namespace Assets.Scripts.Interface
         Profile.Instance.Ads++;
         UpdateAdTimer();
 
-        const string eventName = "AdWatch";
-        var parameters = new Hashtable {{"Zone", zoneId}};
-        GameEvents.Report(eventName, parameters);
+        GameEvents.Report("AdWatch", new Hashtable {{"Zone", zoneId}});
 
         // The reward refills hero health to the current level's maximum.
         Profile.Instance.Hp = Player.GetParams().HpMax;
