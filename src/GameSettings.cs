@@ -6,7 +6,7 @@ namespace Assets.Scripts
     {
         public const double Epsilon = 0.001;
         /// <summary>
-        /// Hours between time checks.
+        /// Hours between time checks, and the most that device and network time may differ.
         /// </summary>
         public const int TimeCheckDeltaHours = 12;
 

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Interface
         // Absolute value, so a clock that is 12 hours fast or slow is rejected the same way.
         var totalHours = Math.Abs((nativeTime - networkTime).TotalHours);
 
-        if (totalHours > 12)
+        if (totalHours > GameSettings.TimeCheckDeltaHours)
         {
           LeaderboardsDescription.SetLocalizedText("%Service.NeworkTimeCheckFailed%");
           return;

@@ -133,7 +133,7 @@ namespace Assets.Scripts.Logic
         throw new TimeCheckException(100);
       
       // Stored network time more than 12 hours ahead of the device means the clock was set back.
-      if (DateTime.UtcNow.AddHours(12) < Profile.Instance.NetworkTime.DateTime)
+      if (DateTime.UtcNow.AddHours(GameSettings.TimeCheckDeltaHours) < Profile.Instance.NetworkTime.DateTime)
         throw new TimeCheckException(101);
 
       // A device clock behind the last save means the clock was set back.
@@ -149,7 +149,7 @@ namespace Assets.Scripts.Logic
         var nativeTime = DateTime.UtcNow;
         var totalHours = Math.Abs((nativeTime - networkTime).TotalHours);
 
-        if (totalHours > 12)
+        if (totalHours > GameSettings.TimeCheckDeltaHours)
           throw new TimeCheckException(101);
       }, true);
     }
