@@ -75,9 +75,8 @@ namespace Assets.Scripts.Interface
       // Scores are posted only after the device clock agrees with network time to within 12 hours.
       NetworkTime.GetAsync(networkTime =>
       {
-        var nativeTime = DateTime.UtcNow;
         // Absolute value, so a clock that is 12 hours fast or slow is rejected the same way.
-        var totalHours = Math.Abs((nativeTime - networkTime).TotalHours);
+        var totalHours = Math.Abs((DateTime.UtcNow - networkTime).TotalHours);
 
         if (totalHours > GameSettings.TimeCheckDeltaHours)
         {

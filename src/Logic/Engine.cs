@@ -146,8 +146,7 @@ namespace Assets.Scripts.Logic
       {
         // Stored before the check, so the next Load can compare against it even with no network.
         Profile.Instance.NetworkTime = networkTime;
-        var nativeTime = DateTime.UtcNow;
-        var totalHours = Math.Abs((nativeTime - networkTime).TotalHours);
+        var totalHours = Math.Abs((DateTime.UtcNow - networkTime).TotalHours);
 
         if (totalHours > GameSettings.TimeCheckDeltaHours)
           throw new TimeCheckException(101);
@@ -160,9 +159,7 @@ namespace Assets.Scripts.Logic
       var bytes = new[] { "Common", "Powers", "Enemies" }.Select(i => Resources.Load<TextAsset>("Localization/Superhero Clicker - Localization - " + i).bytes).ToArray();
       Localization.LoadCSV(bytes.Join(), false);
 
-      var systemLanguage = Application.systemLanguage;
-
-      switch (systemLanguage)
+      switch (Application.systemLanguage)
       {
         case SystemLanguage.Belarusian:
         case SystemLanguage.Russian:
