@@ -295,8 +295,8 @@ namespace Assets.Scripts.Buttons
         /// </summary>
         private static string GetSignValue(double value)
         {
-            var sValue = System.Math.Round(value, 3).ToString(CultureInfo.InvariantCulture);
-            return value >= 0 ? "+" + sValue : sValue;
+            var rounded = System.Math.Round(value, 3).ToString(CultureInfo.InvariantCulture);
+            return value >= 0 ? "+" + rounded : rounded;
         }
 
         /// <summary>

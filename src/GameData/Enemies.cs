@@ -92,12 +92,9 @@ namespace Assets.Scripts.GameData
             List.AddRange(loaded);
         }
 
-        /// <summary>
-        /// level is a zero-based list index, not the boss's Level field.
-        /// </summary>
-        public static EnemyParams GetEnemyParams(int level)
+        public static EnemyParams GetEnemyParams(int index)
         {
-            return List[level];
+            return List[index];
         }
 
         private static void Customize()
