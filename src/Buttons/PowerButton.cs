@@ -81,14 +81,14 @@ namespace Assets.Scripts.Buttons
             if (views.Count == 1)
             {
                 views[0].gameObject.SetActive(true);
-                views[0].transform.localPosition = left ? new Vector3(240, -40) : new Vector3(-240, -40);
+                views[0].localPosition = left ? new Vector3(240, -40) : new Vector3(-240, -40);
             }
             else if (views.Count == 2)
             {
                 views[0].gameObject.SetActive(true);
-                views[0].transform.localPosition = left ? new Vector3(240, -10) : new Vector3(-240, -10);
+                views[0].localPosition = left ? new Vector3(240, -10) : new Vector3(-240, -10);
                 views[1].gameObject.SetActive(true);
-                views[1].transform.localPosition = left ? new Vector3(210, -45) : new Vector3(-210, -45);
+                views[1].localPosition = left ? new Vector3(210, -45) : new Vector3(-210, -45);
             }
             else
             {

@@ -42,8 +42,7 @@ namespace Assets.Scripts.Common
 
                 foreach (var id in ids)
                 {
-                    var current = id;
-                    report(current, success =>
+                    report(id, success =>
                     {
                         if (failed)
                         {
@@ -53,7 +52,7 @@ namespace Assets.Scripts.Common
                         failed = !success;
                         if (failed)
                         {
-                            callback(false, new Exception("Reporting failed: " + current));
+                            callback(false, new Exception("Reporting failed: " + id));
                         }
                         else if (--left == 0)
                         {

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Common
 
         public static implicit operator ProtectedValue(int value)
         {
-            return new ProtectedValue((long)value);
+            return new ProtectedValue(value);
         }
 
         public static implicit operator ProtectedValue(long value)
